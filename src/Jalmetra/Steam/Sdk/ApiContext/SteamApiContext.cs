@@ -1,5 +1,5 @@
 using System;
-using Jalmetra.Steam.Sdk.Helper;
+using static Jalmetra.Steam.Sdk.Helper;
 using Jalmetra.Steam.Sdk.Ids;
 using Jalmetra.Steam.Sdk.PInvoke.Call;
 using Jalmetra.Steam.Sdk.SteamEnums;
