@@ -37,7 +37,7 @@ static const char *versions[] = {
 };
 #define VERSION_COUNT (sizeof versions / sizeof versions[0])
 
-static bool pipe_open[MAX_HANDLES], user_open[MAX_HANDLES];
+static bool pipe_open[MAX_HANDLES];
 static int next_pipe = 2, next_user = 2, initialized;
 static uint32_t ipc_calls, next_ticket;
 static uint64_t next_call;
@@ -108,7 +108,7 @@ int SteamInternal_SteamAPI_Init(const char *versions_wanted, char *err)
     }
     err[0] = 0;
     pthread_mutex_lock(&lock);
-    initialized = pipe_open[1] = user_open[1] = true;
+    initialized = pipe_open[1] = true;
     pthread_mutex_unlock(&lock);
     return 0;
 }
@@ -168,19 +168,18 @@ int SteamAPI_ISteamClient_CreateLocalUser(void *self, int *pipe, int account_typ
     ipc_calls++;
     int new_user = 0;
     *pipe = open_pipe();
-    if (*pipe && next_user < MAX_HANDLES)
-        user_open[new_user = next_user++] = true;
+    if (*pipe)
+        new_user = next_user++;
     pthread_mutex_unlock(&lock);
     return new_user;
 }
 
+/* No call asks which users are open, so releasing one only counts as a client call. */
 void SteamAPI_ISteamClient_ReleaseUser(void *self, int pipe, int released)
 {
-    (void)self, (void)pipe;
+    (void)self, (void)pipe, (void)released;
     pthread_mutex_lock(&lock);
     ipc_calls++;
-    if (released > 0 && released < MAX_HANDLES)
-        user_open[released] = false;
     pthread_mutex_unlock(&lock);
 }
 
