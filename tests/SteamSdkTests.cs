@@ -174,6 +174,7 @@ public class SteamSdkTests
         Assert.NotEqual(pipe, localPipe);
         Assert.NotEqual(IntPtr.Zero, context.GetISteamUser(localUser, localPipe, "SteamUser023"));
         Assert.Equal(IntPtr.Zero, context.GetISteamUser(localUser, localPipe, "SteamUser999"));
+        Assert.NotEqual(IntPtr.Zero, context.SteamController);
     }
 
     [Fact]

@@ -33,7 +33,7 @@ static const char *versions[] = {
     "STEAMHTMLSURFACE_INTERFACE_VERSION_005", "STEAMINVENTORY_INTERFACE_V003", "STEAMVIDEO_INTERFACE_V007",
     "STEAMPARENTALSETTINGS_INTERFACE_VERSION001", "SteamInput006", "SteamParties002",
     "STEAMREMOTEPLAY_INTERFACE_VERSION002", "SteamNetworkingUtils004", "SteamNetworkingSockets012",
-    "SteamNetworkingMessages002", "STEAMTIMELINE_INTERFACE_V004",
+    "SteamNetworkingMessages002", "STEAMTIMELINE_INTERFACE_V004", "SteamController008",
 };
 #define VERSION_COUNT (sizeof versions / sizeof versions[0])
 

@@ -141,6 +141,11 @@ namespace Jalmetra.Steam.Sdk.ApiContext
             if (SteamHTTP == IntPtr.Zero)
                 throw new InvalidOperationException("Failed to get ISteamHTTP interface version STEAMHTTP_INTERFACE_VERSION003.");
 
+            SteamController = GetISteamController(initialSteamUser, steamPipe, "SteamController008");
+
+            if (SteamController == IntPtr.Zero)
+                throw new InvalidOperationException("Failed to get ISteamController interface version SteamController008.");
+
             SteamUGC = GetISteamUGC(initialSteamUser, steamPipe, "STEAMUGC_INTERFACE_VERSION020");
 
             if (SteamUGC == IntPtr.Zero)
