@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Jalmetra.Steam.Sdk;
 using Jalmetra.Steam.Sdk.ApiContext;
+using Jalmetra.Steam.Sdk.Callbacks;
 using Jalmetra.Steam.Sdk.Ids;
 using Jalmetra.Steam.Sdk.NetworkingIdentity;
 using Jalmetra.Steam.Sdk.SteamEnums;
@@ -110,6 +111,14 @@ public class SteamSdkTests
 
         Assert.Equal(Result.OK, response.Result);
         Assert.Equal($"480:{User}:web-api", Encoding.UTF8.GetString(response.Ticket, 0, response.TicketSize));
+
+        // A stopped loop polls no more, and a started one delivers what came in between.
+        var dispatcher = Shared.Value.GetRequiredService<ICallbackDispatchingService>();
+        dispatcher.StopLoop();
+        var pending = Sdk().GetAuthTicketForWebApiAsync("resumed", CancellationToken.None);
+        Assert.False(pending.Wait(TimeSpan.FromSeconds(1.5)));
+        dispatcher.StartLoop();
+        Assert.Equal(Result.OK, (await pending.WaitAsync(CallbackTimeout)).Result);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Threading.Tasks;
 using Jalmetra.Steam.Sdk.Callbacks.Response;
 using Jalmetra.Steam.Sdk.Ids;
@@ -17,6 +18,8 @@ namespace Jalmetra.Steam.Sdk.Callbacks;
 public class CallbackDispatchingService : ICallbackDispatchingService
 {
     private IntPtr _callbackMsg;
+    private CancellationTokenSource _loopCancellation;
+    private Task _loop;
     private readonly ILogger<CallbackDispatchingService> _logger;
     /// <summary>
     /// Keyed by the identity from CallbackIdentityAttribute. All access goes through _lockObj.
@@ -37,21 +40,26 @@ public class CallbackDispatchingService : ICallbackDispatchingService
         SteamApi.ManualDispatch_Init();
         _callbackMsg = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(CallbackMsg)));
 
-        Task.Run(() =>
+        _loopCancellation = new CancellationTokenSource();
+        var stopping = _loopCancellation.Token;
+        _loop = Task.Run(() =>
         {
-            while (true)
+            while (!stopping.IsCancellationRequested)
             {
                 RunFrame();
                 // Polling once per second means a response can wait about a second before it is
                 // delivered.
-                System.Threading.Thread.Sleep(1000);
+                stopping.WaitHandle.WaitOne(1000);
             }
         });
     }
 
     public void StopLoop()
     {
-        // Handlers removed here never receive a result.
+        // The loop ends before the buffer it reads is freed. Handlers removed here never receive a
+        // result.
+        _loopCancellation?.Cancel();
+        _loop?.Wait();
         UnregisterAll();
         Marshal.FreeHGlobal(_callbackMsg);
         _callbackMsg = IntPtr.Zero;
