@@ -70,6 +70,7 @@ public class SteamSdkTests
         SetEnv("STEAM_STANDIN_USER", User);
         SetEnv("STEAM_STANDIN_LIBRARY", Library);
         SetEnv("STEAM_STANDIN_LANGUAGE", null);
+        SetEnv("STEAM_STANDIN_IO_FAILURE", null);
         return Shared.Value.GetRequiredService<ISteamSdk>();
     }
 
@@ -131,6 +132,9 @@ public class SteamSdkTests
 
         var error = await Assert.ThrowsAsync<Exception>(() => sdk.GetEncryptedAuthSessionTicketAsync("", CancellationToken.None).WaitAsync(CallbackTimeout));
         Assert.Contains(nameof(Result.InvalidParam), error.Message);
+
+        SetEnv("STEAM_STANDIN_IO_FAILURE", "1");
+        await Assert.ThrowsAsync<Exception>(() => sdk.GetEncryptedAuthSessionTicketAsync("backend", CancellationToken.None).WaitAsync(CallbackTimeout));
     }
 
     [Fact]

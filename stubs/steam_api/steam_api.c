@@ -5,6 +5,7 @@
  *   STEAM_STANDIN_USER      the signed-in account's persona name; unset, the client is not running
  *   STEAM_STANDIN_LANGUAGE  the game language; unset, "english"
  *   STEAM_STANDIN_LIBRARY   a folder; app N is installed when <library>/N exists, its install folder
+ *   STEAM_STANDIN_IO_FAILURE  set, every call result completes with its I/O failure flag set
  *   SteamAppId              the running app
  * Callbacks, call results, pipes and counters are kept under one mutex: the library calls in from
  * its polling thread and from task threads.
@@ -358,7 +359,7 @@ bool SteamAPI_ManualDispatch_GetAPICallResult(int pipe, uint64_t call, void *des
         drop(found);
     }
     pthread_mutex_unlock(&lock);
-    *failed = found == NULL;
+    *failed = found == NULL || getenv("STEAM_STANDIN_IO_FAILURE") != NULL;
     return found != NULL;
 }
 

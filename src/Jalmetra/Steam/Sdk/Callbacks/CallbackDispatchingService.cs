@@ -124,6 +124,10 @@ public class CallbackDispatchingService : ICallbackDispatchingService
                                     , out var failed
                                 ))
                             {
+                                // An I/O failure leaves the payload undefined, so handlers get it
+                                // zeroed, and no result field reads as OK.
+                                if (failed)
+                                    Marshal.Copy(new byte[res.CubParam], 0, ptr, (int)res.CubParam);
                                 lock (_lockObj)
                                 {
                                     if (clone.TryGetValue(res.Callback, out var value))
