@@ -95,9 +95,6 @@ public class CallbackDispatchingService : ICallbackDispatchingService
     {
         var hSteamPipe = SteamApi.GetSteamPipe();
         SteamApi.ManualDispatch_RunFrame(hSteamPipe);
-        // This is the same dictionary instance, not a copy. The reads below are taken under
-        // _lockObj.
-        var clone = _registeredCallbacks;
 
         while (SteamApi.ManualDispatch_GetNextCallback(hSteamPipe, _callbackMsg))
         {
@@ -130,7 +127,7 @@ public class CallbackDispatchingService : ICallbackDispatchingService
                                     Marshal.Copy(new byte[res.CubParam], 0, ptr, (int)res.CubParam);
                                 lock (_lockObj)
                                 {
-                                    if (clone.TryGetValue(res.Callback, out var value))
+                                    if (_registeredCallbacks.TryGetValue(res.Callback, out var value))
                                     {
                                         foreach (var func in value)
                                         {
@@ -154,7 +151,7 @@ public class CallbackDispatchingService : ICallbackDispatchingService
                     default:
                         lock (_lockObj)
                         {
-                            if (clone.TryGetValue(msg.Callback, out var value))
+                            if (_registeredCallbacks.TryGetValue(msg.Callback, out var value))
                             {
                                 foreach (var func in value)
                                 {
